@@ -172,7 +172,7 @@ public class MPServer : MonoBehaviour
 		{
 			if(player.networkPlayer == info.sender)
 			{
-				if(player.state != MPPlayer.State.Spawning)
+				if(player.state != MPPlayer.State.Observing)
 				{
 					return;
 				}

@@ -82,7 +82,7 @@ public class RadarBlipController : MonoBehaviour
 		// factor for the blip color
 		float middleDot = (Vector3.Dot(diffVec, Camera.main.transform.forward) + 1)/2;
 		// Factions not listed keep the last colour set, starting black.
-		if (ShipInfo.shipFaction == ShipController.defineFaction.Kingdom)
+		if (ShipInfo.shipFaction == ShipController.defineFaction.Procyon)
 		{
 			currentColor = Color.Lerp(PSNFar, PSNClose, middleDot);
 		}

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Enemy pilot that heads for a point just in front of the player camera, randomly spins or dodges,
 /// and fires when lined up.
 /// </summary>
-public class ThrowAwayAI : MonoBehaviour
+public class AlternateAI : MonoBehaviour
 {
     private ShipController ship;
     private GameObject Player;

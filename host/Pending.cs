@@ -1,0 +1,16 @@
+// Levels whose jobs are not built yet: each says so when loaded.
+using UnityEngine;
+
+public static partial class Levels
+{
+	static void NotBuilt() { Debug.Log("Level " + Application.loadedLevelName + " is not built yet."); }
+	static void LogoIntro() { NotBuilt(); }
+	static void MainMenu() { NotBuilt(); }
+	static void HumanShipSelect() { NotBuilt(); }
+	static void CockpitTest() { NotBuilt(); }
+	static void SimpleMultiplayerLobby() { NotBuilt(); }
+	static void SimpleDMWings() { NotBuilt(); }
+	static void MPServerConfig() { NotBuilt(); }
+	static void MPClientLobby() { NotBuilt(); }
+	static void MPFaceOff() { NotBuilt(); }
+}

@@ -1,0 +1,60 @@
+// Engine stand-in (not the real engine): renderers, materials, textures, text meshes, particles and flares as state holders; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object {}
+	public class Texture2D : Texture {}
+	public class Flare : Object {}
+
+	public class Material : Object
+	{
+		Dictionary<string, object> props = new Dictionary<string, object>();
+		public int renderQueue = 2000;
+
+		internal Material() {}
+		public Material(Material source) { name = source.name; renderQueue = source.renderQueue; props = new Dictionary<string, object>(source.props); }
+
+		public Color color { get { object c; return props.TryGetValue("_Color", out c) ? (Color)c : new Color(1, 1, 1, 1); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { object t; props.TryGetValue("_MainTex", out t); return t as Texture; } set { SetTexture("_MainTex", value); } }
+		public void SetColor(string propertyName, Color value) { props[propertyName] = value; }
+		public void SetTexture(string propertyName, Texture value) { props[propertyName] = value; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material mat;
+		bool own;
+
+		public Material sharedMaterial { get { return mat; } set { mat = value; own = false; } }
+		// Like the engine: the first access gives this renderer its own copy.
+		public Material material
+		{
+			get
+			{
+				if(!own) { mat = mat != null ? new Material(mat) : new Material(); own = true; }
+				return mat;
+			}
+			set { mat = value; own = true; }
+		}
+
+		internal override void AfterClone(Component original) { own = false; }
+	}
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool loop = true, enableEmission = true;
+		public float startSpeed = 5f, startSize = 1f;
+		public Color startColor = new Color(1, 1, 1, 1);
+		public bool isPlaying { get; private set; }
+
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+}

@@ -1,0 +1,26 @@
+// Engine stand-in (not the real engine): a real HTTP GET in the background, through the proxy that http_proxy names at each request.
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW
+	{
+		readonly Task<byte[]> request;
+		public readonly string url;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			request = new HttpClient(new HttpClientHandler { Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy) }).GetByteArrayAsync(url);
+		}
+
+		public bool isDone { get { return request.IsCompleted; } }
+		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : request.IsCanceled ? "cancelled" : null; } }
+		public string text { get { return request.IsCompletedSuccessfully ? Encoding.UTF8.GetString(request.Result) : ""; } }
+	}
+}
