@@ -4,9 +4,6 @@ using UnityEngine;
 public static partial class Levels
 {
 	static void NotBuilt() { Debug.Log("Level " + Application.loadedLevelName + " is not built yet."); }
-	static void LogoIntro() { NotBuilt(); }
-	static void MainMenu() { NotBuilt(); }
-	static void HumanShipSelect() { NotBuilt(); }
 	static void CockpitTest() { NotBuilt(); }
 	static void SimpleMultiplayerLobby() { NotBuilt(); }
 	static void SimpleDMWings() { NotBuilt(); }

@@ -75,9 +75,7 @@ public class HumanShipSelect : MonoBehaviour
 		}
 		
 		foreach(GameObject a in shipInfo){
-			// switchTo still holds its default (Boomslang) here, so this matches playerShip only
-			// when the chosen ship is Boomslang.
-			string c = switchTo + "_Display";	
+			string c = playerShip + "_Display";	
 			if (String.Equals(a.gameObject.name, c)) {
 				a.SetActive(true);
 			}
