@@ -5,8 +5,6 @@ public static partial class Levels
 {
 	static void NotBuilt() { Debug.Log("Level " + Application.loadedLevelName + " is not built yet."); }
 	static void CockpitTest() { NotBuilt(); }
-	static void SimpleMultiplayerLobby() { NotBuilt(); }
-	static void SimpleDMWings() { NotBuilt(); }
 	static void MPServerConfig() { NotBuilt(); }
 	static void MPClientLobby() { NotBuilt(); }
 	static void MPFaceOff() { NotBuilt(); }

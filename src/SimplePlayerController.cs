@@ -5,6 +5,7 @@ public class SimplePlayerController : MonoBehaviour
 	public Vector2 absoluteMousePosition;
 	
 	private SimpleMissionManager missionManager;
+	private SimpleShipData shipData;
 	private float forwardTopSpeed;
 	
 	private float xMove;
@@ -34,12 +35,34 @@ public class SimplePlayerController : MonoBehaviour
 	}
 	private void DoThrottle ()
 	{
-		
+		if ( cInput.GetKey ("Throttle") && !cInput.GetKey ("Brake") )
+			shipData.throttleTarget = Mathf.Min ( shipData.throttleTarget + Time.deltaTime, 1f );
+		else if ( cInput.GetKey ("Brake") && !cInput.GetKey ("Throttle") )
+			shipData.throttleTarget = Mathf.Max ( shipData.throttleTarget - Time.deltaTime, 0f );
+		shipData.throttle = Mathf.MoveTowards ( shipData.throttle, shipData.throttleTarget, ( shipData.throttleTarget > shipData.throttle ? shipData.acceleration : shipData.deceleration ) * Time.deltaTime );
+		rigidbody.velocity = transform.forward * shipData.throttle * shipData.topSpeed;
 	}
 
 	void  Start ()
 	{
 		missionManager = (SimpleMissionManager)GameObject.Find ("Manager").GetComponent ("SimpleMissionManager");
+		shipData = GetComponent<SimpleShipData> ();
+	}
+	
+	// Another player's bolt takes the shield, then the armour; at zero the player is killed.
+	void OnTriggerEnter ( Collider other )
+	{
+		SimpleProjectileController bolt = other.GetComponent<SimpleProjectileController> ();
+		if ( shipData.frontShield >= bolt.damage )
+			shipData.frontShield -= bolt.damage;
+		else
+		{
+			shipData.frontArmor -= bolt.damage - shipData.frontShield;
+			shipData.frontShield = 0f;
+		}
+		bolt.KillMe ( false, Vector3.zero, 0 );
+		if ( shipData.frontArmor <= 0f )
+			missionManager.KillPlayer ( bolt.ownerName );
 	}
 
 	
@@ -64,11 +87,17 @@ public class SimplePlayerController : MonoBehaviour
 		// deflection; at 1920x1080, pitch moves 0.5625 as many pixels.
 		absoluteMousePosition.y += cInput.GetAxis ("Mouse Pitch") * 15 * ControlsOptionsMenu.mouseSensitivity * ( ControlsOptionsMenu.invertPitch ? 1 : -1 ) * ((float)Screen.height / (float)Screen.width);
 		
+		if ( cInput.GetKey ("Fire Guns") )
+			foreach ( SimpleWeaponController weapon in GetComponentsInChildren<SimpleWeaponController> () )
+				weapon.Shoot ();
 	}
 	void FixedUpdate ()
 	{
+		// The mouse is read in the first Update; a physics step before it would steer toward the screen corner.
+		if ( firstRun ) return;
 		DoMouseLook ();
 		DoRoll ();
 		DoThrottle ();
+		rigidbody.angularVelocity = transform.TransformDirection ( new Vector3 ( -yMove * shipData.pitchSpeed, xMove * shipData.yawSpeed, roll * shipData.rollSpeed ) * Mathf.Deg2Rad );
 	}
 }

@@ -350,6 +350,7 @@ namespace UnityEngine
 
 		internal static void Poll()
 		{
+			SceneIDs();
 			(Conn c, byte[] d) m;
 			while (inbox.TryPeek(out m))
 			{
@@ -493,8 +494,8 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Calls the [RPC] method of that name on every script of the view's object; NetworkMessageInfo
-		// parameters get the info, the others take the arguments in order.
+		// Calls the [RPC] method of that name on every script of the view's object; a trailing NetworkMessageInfo
+		// parameter gets the info, the others take the arguments in order.
 		static void Call(NetworkView v, string name, object[] args, NetworkMessageInfo info)
 		{
 			bool found = false;
@@ -506,7 +507,7 @@ namespace UnityEngine
 					object[] a = new object[ps.Length];
 					int k = 0;
 					for (int i = 0; i < ps.Length; i++)
-						a[i] = ps[i].ParameterType == typeof(NetworkMessageInfo) ? info : k < args.Length ? args[k++] : null;
+						a[i] = i == ps.Length - 1 && ps[i].ParameterType == typeof(NetworkMessageInfo) ? info : k < args.Length ? args[k++] : null;
 					if (k != args.Length || Array.IndexOf(a, null) >= 0) continue;
 					found = true;
 					try { m.Invoke(c, a); }
