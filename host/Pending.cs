@@ -5,7 +5,4 @@ public static partial class Levels
 {
 	static void NotBuilt() { Debug.Log("Level " + Application.loadedLevelName + " is not built yet."); }
 	static void CockpitTest() { NotBuilt(); }
-	static void MPServerConfig() { NotBuilt(); }
-	static void MPClientLobby() { NotBuilt(); }
-	static void MPFaceOff() { NotBuilt(); }
 }

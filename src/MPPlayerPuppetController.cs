@@ -34,14 +34,14 @@ public class MPPlayerPuppetController : MonoBehaviour
             {
                 server.PrintDebugText("Player '" + player.name + "' (ID: " + player.id + ") has died");
                 server.KillAPlayer(player.networkPlayer);
-                Destroy(gameObject);
+                Network.Destroy(gameObject);
             }
             else
             {
                 server.PrintDebugText("Player '" + player.name + "' (ID: " + player.id + ") has been hit, remaining armor: " + player.armor);
             }
 
-            Destroy(other.gameObject);
+            Network.Destroy(other.gameObject);
         }
 	}
 	

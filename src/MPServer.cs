@@ -101,6 +101,8 @@ public class MPServer : MonoBehaviour
 			if(player.networkPlayer == deadPlayer)
 			{
 				networkView.RPC("Kill", player.networkPlayer);
+				player.state = MPPlayer.State.Observing;
+				player.armor = 100;
 			}
 			else
 			{
@@ -119,7 +121,7 @@ public class MPServer : MonoBehaviour
 	
 	
 	[RPC]
-	private void RegisterPlayer(NetworkMessageInfo info, string name)
+	private void RegisterPlayer(string name, NetworkMessageInfo info)
 	{
 		MPPlayer newPlayer = new MPPlayer(GenerateUniquePlayerID(), info.sender, name);
 		
@@ -152,7 +154,7 @@ public class MPServer : MonoBehaviour
 			{
 				if(player.puppet)
 				{
-					Destroy(player.puppet.gameObject);
+					Network.Destroy(player.puppet.gameObject);
 				}
 				
 				players.Remove(player);
@@ -234,7 +236,7 @@ public class MPServer : MonoBehaviour
 	}
 	
 	[RPC]
-	private void SendSteering(NetworkMessageInfo info, float yaw, float pitch)
+	private void SendSteering(float yaw, float pitch, NetworkMessageInfo info)
 	{
 		foreach(MPPlayer player in players)
 		{
@@ -252,7 +254,7 @@ public class MPServer : MonoBehaviour
 	}
 	
 	[RPC]
-	private void SendThrottle(NetworkMessageInfo info, int throttlePressed, int brakesPressed)
+	private void SendThrottle(int throttlePressed, int brakesPressed, NetworkMessageInfo info)
 	{
 		foreach(MPPlayer player in players)
 		{

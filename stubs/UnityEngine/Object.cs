@@ -54,7 +54,10 @@ namespace UnityEngine
 				if(type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				else foreach(Component c in go.components) if(type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			// Like the engine: an array of the asked type, so a script may cast it.
+			Object[] all = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(all);
+			return all;
 		}
 
 		public static Object Instantiate(Object original) { return Instantiate(original, null, null); }
