@@ -204,10 +204,8 @@ public class CockpitController : MonoBehaviour
 		throttlestickAnim = throttlestick.GetComponent<AnimateTiledTexture>();
 
 		movementPhysXMultiplier = shipVar.movementPhysXMultiplier;
-		// Launch and top speed start at a sixteenth of the ship values; DoThrottle then switches
-		// to maxSpeed / speedFactor.
-		forwardTopSpeed = shipVar.maxSpeed/16f;
-		launchSpeed = shipVar.cruiseSpeed/16f;
+		forwardTopSpeed = shipVar.maxSpeed/speedFactor;
+		launchSpeed = shipVar.cruiseSpeed/speedFactor;
 		throttleSpeed = shipVar.acceleration;
 		brakeSpeed = shipVar.braking;
 		pitchSpeed = shipVar.pitchRate;
@@ -1591,6 +1589,8 @@ public class CockpitController : MonoBehaviour
 				DoOrbitCamera();
 				DoShieldRegen();
 			}
+			if(enableDebugMovement)
+				DoDebugMovement();
 			DoHUD();
 			DoThrottlestickJoystick();
 			// Throttle fraction is reported to the ship only outside afterburner, so it keeps the

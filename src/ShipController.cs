@@ -306,9 +306,7 @@ public class ShipController : MonoBehaviour {
 		
 		Shields = new Vector2(forwardShield,rearShield);
 		Armor = new Vector4(frontArmor, backArmor, rightArmor, leftArmor);
-		// Operator precedence halves only the second term, so front 10 and back 10 give 15 rather
-		// than 10; the same holds for the side pair.
-		Armor2 = new Vector2(frontArmor + backArmor/2, rightArmor + leftArmor/2);
+		Armor2 = new Vector2((frontArmor + backArmor)/2, (rightArmor + leftArmor)/2);
 		// Core damage starts at one eighth of total armour, so four plates of 10 give 5, and the
 		// ship dies once hull hits take that much.
 		CoreDamage = (frontArmor + backArmor + rightArmor + leftArmor)/8;
@@ -691,11 +689,9 @@ public class ShipController : MonoBehaviour {
 					// Calculate Shield Loss first:
 					Shields.x -= bullet.damage;
 					// Then overflow damage for Armor if shields are depleted
-					if(bullet.damage > Shields.x) {
-						// After the subtraction Shields.x is already negative, so adding it back
-						// gives the overflow; damage 30 on 20 shield leaves -10 and armour loses
-						// 20.
-						Armor.x -= (bullet.damage + Shields.x);
+					if(Shields.x < 0) {
+						// Only the negative remainder reaches armour: damage 30 on 20 shield takes 10.
+						Armor.x += Shields.x;
 						Shields.x = 0;
 					}
 					// Shield wont recharge for a moment after being hit
@@ -709,8 +705,8 @@ public class ShipController : MonoBehaviour {
 				
 				if(frontHit <= 180 && Shields.y > 0) {				
 					Shields.y -= bullet.damage;
-					if(bullet.damage > Shields.y) {
-						Armor.y -= (bullet.damage + Shields.y);
+					if(Shields.y < 0) {
+						Armor.y += Shields.y;
 						Shields.y = 0;
 					}
 					rearTimer = Time.time + shieldRechargeRate/6;

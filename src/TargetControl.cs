@@ -29,7 +29,7 @@ public class TargetControl : MonoBehaviour
                 health -= projectile.damage;
                 if (projectile.projectileType != ProjectileController.ProjectileType.Beam)
                 {
-                    Destroy(other);
+                    Destroy(other.gameObject);
                 }
             }
         }

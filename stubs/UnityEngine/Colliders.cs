@@ -179,6 +179,9 @@ namespace UnityEngine
 		internal bool Raycast(Vector3 o, Vector3 d, float max, ref RaycastHit hit)
 		{
 			d = d.normalized;
+			// A ray whose span misses the bounding box misses the shape.
+			Vector3 f = o + d * max;
+			if(Math.Min(o.x, f.x) > hi.x || Math.Max(o.x, f.x) < lo.x || Math.Min(o.y, f.y) > hi.y || Math.Max(o.y, f.y) < lo.y || Math.Min(o.z, f.z) > hi.z || Math.Max(o.z, f.z) < lo.z) return false;
 			float t;
 			Vector3 n = Vector3.zero;
 			if(ax != null)
