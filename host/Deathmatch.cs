@@ -16,10 +16,7 @@ public static partial class Levels
 	static void SimpleDMWings()
 	{
 		if(dmShip == null) DeathmatchPrefabs();
-		Make("Spawn Point South", null, "SpawnPoint").transform.position = new Vector3(0, 0, -200);
-		Transform north = Make("Spawn Point North", null, "SpawnPoint").transform;
-		north.position = new Vector3(0, 0, 200);
-		north.rotation = Quaternion.Euler(0, 180, 0);
+		SpawnPoints(200);
 		// Inactive until its fields are set: the builder reads them as it wakes.
 		GameObject manager = Make("Manager");
 		manager.SetActive(false);

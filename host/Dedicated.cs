@@ -21,10 +21,7 @@ public static partial class Levels
 		}
 		// Level content the server's build disables.
 		Animated("Planet", "PlanetAnimation", 120).AddComponent<Renderer>().transform.position = new Vector3(0, -500, 3000);
-		Make("Spawn Point South", null, "SpawnPoint").transform.position = new Vector3(0, 0, -150);
-		Transform north = Make("Spawn Point North", null, "SpawnPoint").transform;
-		north.position = new Vector3(0, 0, 150);
-		north.rotation = Quaternion.Euler(0, 180, 0);
+		SpawnPoints(150);
 		// Inactive until its prefabs are set: the builder reads them as it wakes.
 		GameObject map = Make("Map Builder");
 		map.SetActive(false);

@@ -34,6 +34,15 @@ public static partial class Levels
 		return camera;
 	}
 
+	// Two spawn points tagged SpawnPoint, facing each other across the map.
+	static void SpawnPoints(float distance)
+	{
+		Make("Spawn Point South", null, "SpawnPoint").transform.position = new Vector3(0, 0, -distance);
+		Transform north = Make("Spawn Point North", null, "SpawnPoint").transform;
+		north.position = new Vector3(0, 0, distance);
+		north.rotation = Quaternion.Euler(0, 180, 0);
+	}
+
 	static void RaceSelect()
 	{
 		Camera camera = MakeCamera("Main Camera", "MainCamera");
