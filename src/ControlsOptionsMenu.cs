@@ -15,11 +15,7 @@ public class ControlsOptionsMenu : MonoBehaviour
 		if (OptionsMenu.subMenu != OptionsMenu.SubMenu.Controls)
 			return;
 
-		GUILayout.BeginArea(new Rect(Screen.width / 2 - 275, Screen.height / 2 - 275, 550, 550));
-		GUILayout.FlexibleSpace();
-		GUILayout.BeginHorizontal();
-		GUILayout.FlexibleSpace();
-		GUILayout.BeginVertical("box");
+		BeginPage();
 
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Mouse Sensitivity:", GUILayout.Width(150));
@@ -43,6 +39,21 @@ public class ControlsOptionsMenu : MonoBehaviour
 		if (GUILayout.Button("Back", GUILayout.Width(100)))
 			OptionsMenu.subMenu = OptionsMenu.SubMenu.Root;
 
+		EndPage();
+	}
+
+	// The centred 550 by 550 box the Sound page draws in, for the Controls and Gameplay pages.
+	public static void BeginPage()
+	{
+		GUILayout.BeginArea(new Rect(Screen.width / 2 - 275, Screen.height / 2 - 275, 550, 550));
+		GUILayout.FlexibleSpace();
+		GUILayout.BeginHorizontal();
+		GUILayout.FlexibleSpace();
+		GUILayout.BeginVertical("box");
+	}
+
+	public static void EndPage()
+	{
 		GUILayout.EndVertical();
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();

@@ -13,11 +13,7 @@ public class GameplayOptionsMenu : MonoBehaviour
 		if (OptionsMenu.subMenu != OptionsMenu.SubMenu.Gameplay)
 			return;
 
-		GUILayout.BeginArea(new Rect(Screen.width / 2 - 275, Screen.height / 2 - 275, 550, 550));
-		GUILayout.FlexibleSpace();
-		GUILayout.BeginHorizontal();
-		GUILayout.FlexibleSpace();
-		GUILayout.BeginVertical("box");
+		ControlsOptionsMenu.BeginPage();
 
 		if (GUILayout.Button("Weapon Flashes: " + (showWeaponFlashes ? "On" : "Off"), GUILayout.Width(250)))
 			showWeaponFlashes = !showWeaponFlashes;
@@ -29,10 +25,6 @@ public class GameplayOptionsMenu : MonoBehaviour
 		if (GUILayout.Button("Back", GUILayout.Width(100)))
 			OptionsMenu.subMenu = OptionsMenu.SubMenu.Root;
 
-		GUILayout.EndVertical();
-		GUILayout.FlexibleSpace();
-		GUILayout.EndHorizontal();
-		GUILayout.FlexibleSpace();
-		GUILayout.EndArea();
+		ControlsOptionsMenu.EndPage();
 	}
 }
