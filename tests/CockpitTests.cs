@@ -90,7 +90,7 @@ public class CockpitTests
 	{
 		Harness h = Start("key Space", "wait 0.1");
 		ShipController alien = Alien();
-		CockpitController cockpit = GameObject.FindWithTag("Cockpit").GetComponent<CockpitController>();
+		CockpitController cockpit = GameObject.FindGameObjectWithTag("Cockpit").GetComponent<CockpitController>();
 		alien.rigidbody.isKinematic = true;
 		alien.transform.position = new Vector3(0, 0, 120);
 		alien.transform.rotation = Quaternion.Euler(0, 180, 0);

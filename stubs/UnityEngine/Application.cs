@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = -1;
 		public static string loadedLevelName { get { return Engine.loadedLevelName; } }
-		public static int loadedLevel { get { return Engine.LevelIndex(Engine.loadedLevelName); } }
 
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
 		public static void LoadLevel(int index) { Engine.pendingLevel = Engine.LevelName(index); }

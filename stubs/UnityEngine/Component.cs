@@ -53,8 +53,5 @@ namespace UnityEngine
 		}
 	}
 
-	public class MonoBehaviour : Behaviour
-	{
-		public static void print(object message) { Debug.Log(message); }
-	}
+	public class MonoBehaviour : Behaviour {}
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
 
 		public static void RegisterLevel(string name, Action build) { levelNames.Add(name); levels[name] = build; }
 		public static string LevelName(int index) { return levelNames[index]; }
-		public static int LevelIndex(string name) { return levelNames.IndexOf(name); }
 
 		public static GameObject Prefab(string name, Action<GameObject> build)
 		{
@@ -55,7 +54,7 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			if(!levels.ContainsKey(name)) throw new ArgumentException("Level '" + name + "' is not registered.");
-			foreach(GameObject go in Objects) if(!go.transform.root.gameObject.keepOnLoad) DestroyNow(go);
+			foreach(GameObject go in Objects) DestroyNow(go);
 			Time.timeSinceLevelLoad = 0;
 			loadedLevelName = name;
 			Network.LevelLoaded();

@@ -33,12 +33,6 @@ namespace UnityEngine
 		{
 			if(obj) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
-			if(go) go.transform.root.gameObject.keepOnLoad = true;
-		}
 
 		public static Object FindObjectOfType(Type type)
 		{
