@@ -52,9 +52,6 @@ namespace UnityEngine
 			return new AnimationClip { name = name, length = length };
 		}
 
-		public bool isPlaying { get { foreach(AnimationState s in states.Values) if(s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { return states.ContainsKey(name) && states[name].enabled; }
-
 		public bool Play() { return clip != null && Play(clip.name); }
 		// Stops the others; a state already playing keeps its time.
 		public bool Play(string name)
@@ -65,7 +62,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void Stop() { foreach(AnimationState s in states.Values) Stop(s); }
 		static void Stop(AnimationState s) { s.enabled = false; s.time = 0; }
 
 		void Start() { if(playAutomatically) Play(); }

@@ -2,10 +2,7 @@
 
 namespace UnityEngine
 {
-	public class AudioClip : Object
-	{
-		public float length { get; internal set; }
-	}
+	public class AudioClip : Object {}
 
 	public class AudioSource : Behaviour
 	{
@@ -17,6 +14,5 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption
 	{
-		internal float width = -1, height = -1;
+		internal float width = -1;
 	}
 
 	public static class GUI
@@ -119,7 +119,7 @@ namespace UnityEngine
 		internal static void Reset() { lay = new Lay(); lays.Clear(); }
 		internal static Rect Place(float w, float h, GUILayoutOption[] options)
 		{
-			foreach(GUILayoutOption o in options) { if(o.width >= 0) w = o.width; if(o.height >= 0) h = o.height; }
+			foreach(GUILayoutOption o in options) { if(o.width >= 0) w = o.width; }
 			Rect r = lay.horiz ? new Rect(lay.x + lay.w, lay.y, w, h) : new Rect(lay.x, lay.y + lay.h, w, h);
 			Grow(w, h);
 			return r;
@@ -138,7 +138,6 @@ namespace UnityEngine
 		static void End() { Lay c = lay; lay = lays.Pop(); Grow(c.w, c.h); }
 
 		public static GUILayoutOption Width(float w) { return new GUILayoutOption { width = w }; }
-		public static GUILayoutOption Height(float h) { return new GUILayoutOption { height = h }; }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Add("Label", Size(text, options), text); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Press(Size(text, options), text); }
 		public static float HorizontalScrollbar(float value, float size, float leftValue, float rightValue, params GUILayoutOption[] options)
@@ -150,7 +149,6 @@ namespace UnityEngine
 		public static void EndArea() { lay = lays.Pop(); GUI.Pop(); }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { Begin(true); }
 		public static void EndHorizontal() { End(); }
-		public static void BeginVertical(params GUILayoutOption[] options) { Begin(false); }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { Begin(false); }
 		public static void EndVertical() { End(); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { Begin(false); return scrollPosition; }

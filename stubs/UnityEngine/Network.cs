@@ -174,9 +174,6 @@ namespace UnityEngine
 			return g;
 		}
 
-		// For the host: a prefab that Network.Instantiate may name, when it is not under Resources.
-		internal static void RegisterPrefab(GameObject prefab) { prefabs[prefab.name] = prefab; }
-
 		public static void Destroy(GameObject go)
 		{
 			NetworkView v = go.GetComponent<NetworkView>();

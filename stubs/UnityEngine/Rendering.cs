@@ -27,7 +27,6 @@ namespace UnityEngine
 		Material mat;
 		bool own;
 
-		public Material sharedMaterial { get { return mat; } set { mat = value; own = false; } }
 		// Like the engine: the first access gives this renderer its own copy.
 		public Material material
 		{

@@ -20,7 +20,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
-		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : request.IsCanceled ? "cancelled" : null; } }
 		public string text { get { return request.IsCompletedSuccessfully ? Encoding.UTF8.GetString(request.Result) : ""; } }
 	}
 }
