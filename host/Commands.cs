@@ -44,8 +44,8 @@ public class Commands
 		case "press": Press(rest); break;
 		case "button": GUI.ClickNext(rest); break;
 		case "set":
-			int last = rest.LastIndexOf(' ');
-			GUI.SetField(rest.Substring(0, last), rest.Substring(last + 1));
+			int last = rest.Contains(':') ? rest.IndexOf(':') : rest.LastIndexOf(' ');
+			GUI.SetField(rest.Substring(0, last), rest.Substring(last + 1).Trim());
 			break;
 		case "type": Input.SetInputString(rest); break;
 		case "gui": foreach(object item in GUI.LastFrame) Console.WriteLine(item); break;

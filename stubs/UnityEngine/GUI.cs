@@ -142,7 +142,8 @@ namespace UnityEngine
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Press(Size(text, options), text); }
 		public static float HorizontalScrollbar(float value, float size, float leftValue, float rightValue, params GUILayoutOption[] options)
 		{
-			return GUI.Bar(Place(100, 20, options), value);
+			float end = rightValue - size;
+			return Mathf.Clamp(GUI.Bar(Place(100, 20, options), value), Math.Min(leftValue, end), Math.Max(leftValue, end));
 		}
 		public static void FlexibleSpace() {}
 		public static void BeginArea(Rect r) { GUI.Push(r); lays.Push(lay); lay = new Lay(); }
