@@ -44,8 +44,9 @@ public class Commands
 		case "press": Press(rest); break;
 		case "button": GUI.ClickNext(rest); break;
 		case "set":
-			int last = rest.Contains(':') ? rest.IndexOf(':') : rest.LastIndexOf(' ');
-			GUI.SetField(rest.Substring(0, last), rest.Substring(last + 1).Trim());
+			int split = rest.IndexOf(':');
+			if(split < 0) split = rest.LastIndexOf(' ');
+			GUI.SetField(rest.Substring(0, split), rest.Substring(split + 1).Trim());
 			break;
 		case "type": Input.SetInputString(rest); break;
 		case "gui": foreach(object item in GUI.LastFrame) Console.WriteLine(item); break;
