@@ -11,6 +11,8 @@ public class AlienShipSelect : MonoBehaviour
     public GameObject mMCursor;
     private float xMove;
     private float yMove;
+    private float xVel;
+    private float yVel;
     public float skewAmount = 20.0f;
     public float xAmount = 2f;
     public float yAmount = 1f;
@@ -27,10 +29,6 @@ public class AlienShipSelect : MonoBehaviour
         // Mouse position mapped to -1..1 across the screen, e.g. the centre gives 0.
         float xMouse = Mathf.Clamp(((Input.mousePosition.x / Screen.width) * 2) - 1, -1, 1);
         float yMouse = Mathf.Clamp(((Input.mousePosition.y / Screen.height) * 2) - 1, -1, 1);
-        // Velocities restart at zero every frame, so SmoothDamp never builds momentum and simply
-        // eases a fraction of the way each frame.
-        float xVel = 0.0f;
-        float yVel = 0.0f;
         xMove = Mathf.SmoothDamp(xMove, xMouse, ref xVel, 0.1f);
         yMove = Mathf.SmoothDamp(yMove, yMouse, ref yVel, 0.1f);
         mMCursor.transform.localPosition = new Vector3(xMouse / 5.1f, yMouse / 8f, 0.5f);

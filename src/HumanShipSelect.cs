@@ -36,6 +36,7 @@ public class HumanShipSelect : MonoBehaviour
 
 	private float xMove = 0.0f;	// Smoothed X movement based on player cursor position on the X axis.
 	private float yMove = 0.0f; // Smoothed Y movement based on player cursor position on the Y axis.
+	private float xVelocity = 0.0f;	private float yVelocity = 0.0f;	// Smoothing velocities, kept from frame to frame.
 
 	private Animation MenuAnimation;
 	
@@ -116,9 +117,6 @@ public class HumanShipSelect : MonoBehaviour
 		float yCord = Mathf.Clamp((((Input.mousePosition.y/Screen.height) * 2.0f) - 1.0f), -1.0f, 1.0f);
 		
 		//Smooth out cursor movement so it drifts to where it should be.
-		float xVelocity = 0.0f;	float yVelocity = 0.0f;
-		// The velocity is reset to zero every frame rather than kept, so the smoothing restarts
-		// from rest each time.
 		xMove = Mathf.SmoothDamp(xMove, xCord, ref xVelocity, 0.1f);
 		yMove = Mathf.SmoothDamp(yMove, yCord, ref yVelocity, 0.1f);
 

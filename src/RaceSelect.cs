@@ -12,6 +12,8 @@ public class RaceSelect : MonoBehaviour
 	
 	private float xMove;
 	private float yMove;
+	private float xVelocity;
+	private float yVelocity;
 	
 	public float skewAmount = 20f;
 	public float xAmount = 2f;
@@ -37,8 +39,6 @@ public class RaceSelect : MonoBehaviour
 		// follow the mouse
 		mMCursor.transform.localPosition = new Vector3( xMouse / 2.1f, yMouse / 3.35f, .5f );
 		
-		float xVelocity = 0.0f;
-		float yVelocity = 0.0f;
 		xMove = Mathf.SmoothDamp(xMove,xMouse,ref xVelocity,0.1f);
 		yMove = Mathf.SmoothDamp(yMove,yMouse,ref yVelocity,0.1f);
 		

@@ -9,13 +9,13 @@ public class SelectScreenTests
 	[InlineData("AlienShipSelect", 0.875f / 5.1f)]
 	public void CameraSwaysTowardTheMouseAndTheCursorFollowsIt(string level, float cursorX)
 	{
-		new Harness(level).Run("mouse 1800 900", "wait 0.5");
+		new Harness(level).Run("mouse 1800 900", "wait 0.1");
 		Vector3 halfway = GameObject.Find("Main Camera").transform.position;
-		new Harness(level).Run("mouse 1800 900", "wait 2");
+		new Harness(level).Run("mouse 1800 900", "wait 0.5");
 		Vector3 settled = GameObject.Find("Main Camera").transform.position;
-		Assert.InRange(halfway.x, 1f, 1.6f);
-		Assert.InRange(settled.x, 1.7f, 1.75f);
-		Assert.InRange(settled.y, 0.65f, 0.67f);
+		Assert.InRange(halfway.x, 0.8f, 1.2f);
+		Assert.InRange(settled.x, 1.74f, 1.75f);
+		Assert.InRange(settled.y, 0.66f, 0.67f);
 		Assert.False(Screen.showCursor);
 		Assert.Equal(cursorX, GameObject.Find("Cursor").transform.localPosition.x, 3);
 	}
