@@ -161,8 +161,8 @@ public static partial class Levels
 			c.radar.tag = "RadarDisplay";
 			RadarManager radar = c.radar.AddComponent<RadarManager>();
 			radar.radarMapCenter = radar.radarBlipParent = Make("Radar Centre", c.radar.transform).transform;
-			radar.fighterBlip = Engine.Prefab("Fighter Blip", b => b.AddComponent<Renderer>());
-			radar.targetedFighterBlip = Engine.Prefab("Targeted Fighter Blip", b => b.AddComponent<Renderer>());
+			radar.fighterBlip = BlipPrefab("Fighter Blip");
+			radar.targetedFighterBlip = BlipPrefab("Targeted Fighter Blip");
 
 			c.tarCom = Gauge("TarCom", root);
 			c.tarCom.tag = "TarComDisplay";
@@ -206,6 +206,8 @@ public static partial class Levels
 		Projectile("Missile/Missile_Phoenix", ProjectileController.ProjectileType.Missile, 300, 2000, 40, blast);
 		Projectile("Missile/Missile_Cyclops", ProjectileController.ProjectileType.Missile, 350, 2500, 60, blast);
 		Projectile("Missile/Missile_Wyvern", ProjectileController.ProjectileType.Missile, 400, 3000, 50, blast);
+		Projectile("Missile/Missile_EMP", ProjectileController.ProjectileType.Missile, 350, 2500, 20, blast);
+		Projectile("Missile/Missile_Tsthardas", ProjectileController.ProjectileType.Missile, 350, 2500, 60, blast);
 	}
 
 	// A shot tagged Weapon on the projectile layer 12 with a trigger capsule: for bolts and missiles a long one (a streak) on a
@@ -239,6 +241,12 @@ public static partial class Levels
 			capsule.height = 24;
 			go.AddComponent<Rigidbody>().isKinematic = true;
 		}));
+	}
+
+	// A radar blip whose material carries its own (blank) texture.
+	static GameObject BlipPrefab(string name)
+	{
+		return Engine.Prefab(name, b => b.AddComponent<Renderer>().material.SetTexture("_Texture", new Texture2D { name = name }));
 	}
 
 	static GameObject Rendered(string name, Transform parent)

@@ -443,13 +443,13 @@ public class CockpitController : MonoBehaviour
 				firingMode = 0;
 			}
 		}
-		if(cInput.GetKeyDown("Cycle Missiles"))
+		// A ship with no missiles has nothing to cycle.
+		if(cInput.GetKeyDown("Cycle Missiles") && playerWeapons.Count > 0)
 		{
 			// Guard counter: if every missile is the same type the loop would never find a
 			// different one, so it stops after 32 steps.
 			int damnYouAll = 0;
 			
-			// This throws if the ship has no missiles, because playerWeapons[0] does not exist.
 			WeaponController missie = (WeaponController)playerWeapons[missileSelect].GetComponent("WeaponController");
 			
 			while(true)
@@ -1023,12 +1023,6 @@ public class CockpitController : MonoBehaviour
 		if(!launchObj)
 		{
 			throttle.animation.Play("value");
-			if(cInput.GetButtonUp("Throttle"))
-			{
-				// Releasing Throttle opens a double-tap window of doublePress seconds; pressing
-				// Throttle again inside it engages afterburner.
-				detectDoublePress = Time.time + doublePress;
-			}
 			if(cInput.GetButton("Throttle") && !cInput.GetButton("Brake") && !afterburn)
 			{
 				forwardTopSpeed = shipVar.maxSpeed/speedFactor;
@@ -1585,6 +1579,14 @@ public class CockpitController : MonoBehaviour
 			// passed.
 			if(!launchObj && Time.timeSinceLevelLoad > 0.21f)
 			{
+				// Releasing Throttle opens a double-tap window of doublePress seconds; pressing
+				// Throttle again inside it engages afterburner. Button releases and presses last
+				// one frame, so they are read here and not in a physics step that may skip it.
+				if(cInput.GetButtonUp("Throttle"))
+				{
+					detectDoublePress = Time.time + doublePress;
+				}
+				DoManeuver();
 				DoWeapons();
 				DoOrbitCamera();
 				DoShieldRegen();
@@ -1618,9 +1620,8 @@ public class CockpitController : MonoBehaviour
 		{
 			if(!launchObj && Time.timeSinceLevelLoad > 1)
 			{
-				// DoManeuver sets the roll target and strafe that DoRoll and DoThrottle use in the
-				// same step.
-				DoManeuver(); //Needs to come before DoMouseLook()
+				// DoManeuver, run each frame, sets the roll target and strafe that DoRoll and
+				// DoThrottle use.
 				DoMouseLook(true);
 				DoRoll();
 				if(ShipPhysics.freezeRotation == true)

@@ -82,7 +82,7 @@ public class ProjectileController : MonoBehaviour {
 			partialExtent = minimumExtent * (1.0f - skinWidth);
 			sqrMinimumExtent = minimumExtent * minimumExtent;
 
-			gameObject.transform.RotateAroundLocal(gameObject.transform.forward,Random.Range(0f,360f));
+			gameObject.transform.RotateAroundLocal(Vector3.forward,Random.Range(0f,360f));
 			
 			// Initial speed gets a sixth of the top speed added: velocity 600 adds 100.
 			startVelocity = startVelocity + velocity/6.0f;
@@ -210,7 +210,8 @@ public class ProjectileController : MonoBehaviour {
 		
 		if (projectileType == ProjectileType.Bolt)
 		{	
-			HitEffect = (GameObject)Instantiate(destroyEffect, transform.position, transform.rotation);					
+			if (withHitEffect)
+				HitEffect = (GameObject)Instantiate(destroyEffect, transform.position, transform.rotation);					
 			Destroy(gameObject);
 		}	
 	}

@@ -100,7 +100,9 @@ public class RadarBlipController : MonoBehaviour
 		}
 
 	
-		renderer.material.SetTexture("_Texture", normalBlip);
+		// A blip added at run time has no texture set and keeps the one its prefab carries.
+		if (normalBlip)
+			renderer.material.SetTexture("_Texture", normalBlip);
 		renderer.material.SetColor("_Color", currentColor);
 		
 		

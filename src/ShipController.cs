@@ -217,7 +217,6 @@ public class ShipController : MonoBehaviour {
 						}
 						else {
 							banger.wantToFire = false;
-							currentGun++;
 						}
 					}
 					// Use not enough power, so go to the next weapon:
@@ -533,9 +532,9 @@ public class ShipController : MonoBehaviour {
 		// if we are not destroyed, and there is no transform override, use the transform instead of rigidbody please
 		if(!overRide) {
 			// Multiple steering adjustments by rate, current steering value is a damped value of whatever the AI or player wants	
-			if(currentSteeringX != 0) transform.RotateAroundLocal(transform.right, pitchRate * currentSteeringX * Time.deltaTime);
-			if(currentSteeringY != 0) transform.RotateAroundLocal(transform.up, yawRate * currentSteeringY * Time.deltaTime);
-			if(currentSteeringZ != 0) transform.RotateAroundLocal(transform.forward, spinRate * currentSteeringZ * Time.deltaTime);
+			if(currentSteeringX != 0) transform.RotateAroundLocal(Vector3.right, pitchRate * currentSteeringX * Time.deltaTime);
+			if(currentSteeringY != 0) transform.RotateAroundLocal(Vector3.up, yawRate * currentSteeringY * Time.deltaTime);
+			if(currentSteeringZ != 0) transform.RotateAroundLocal(Vector3.forward, spinRate * currentSteeringZ * Time.deltaTime);
 			// Steering is only used to apply roll effect to the PhysX rigidbody:
 			currentSteering = new Vector3(pitchRate * currentSteeringX * Time.deltaTime, yawRate * currentSteeringY * Time.deltaTime, spinRate * currentSteeringZ * Time.deltaTime) * movementPhysXMultiplier;
 				// Apply Steering adjustments to the dynamic rigid body, if we have a rigidbody on the ship
@@ -595,9 +594,11 @@ public class ShipController : MonoBehaviour {
 	// Only walked to handle pure shield hits, hull hits too far for these requirements
 	public void DoShieldHit(Vector3 Pos, Vector3 Rot, float intensity, bool BeamShield) {
 		// Limit instantiation to at most 10 shield effects, and beam hits to every 8th frame
+		// Destroyed effects are dropped from the list first, so only live ones count.
+		shieldList.RemoveAll(shield => !shield);
 		if(!BeamShield) {
 			// Non-beam hits add a shield effect only while fewer than ten are listed and the
-			// direction is non-zero; destroyed effects stay in the list as nulls and still count.
+			// direction is non-zero.
 			if(shieldList.Count < 10 && Rot != Vector3.zero)
 				shieldList.Add(Instantiate(ShieldBase, Pos, Quaternion.LookRotation(Rot)) as GameObject);
 		}
@@ -685,7 +686,7 @@ public class ShipController : MonoBehaviour {
 				if(isBeamWeapon) {
 					beamContact = bullet.beamHitPos;
 				}
-				if(frontHit > 180 && Shields.x > 0) {
+				if(frontHit < 90 && Shields.x > 0) {
 					// Calculate Shield Loss first:
 					Shields.x -= bullet.damage;
 					// Then overflow damage for Armor if shields are depleted
@@ -696,6 +697,9 @@ public class ShipController : MonoBehaviour {
 					}
 					// Shield wont recharge for a moment after being hit
 					frontTimer = Time.time + shieldRechargeRate/6;
+					// The shield took this bolt, so no armour plate below takes it again.
+					if(!isBeamWeapon)
+						bullet.hitDetected = true;
 					if(shipClass == defineClass.Capital) {
 						DoShieldHit(actualPos, normalizedPos, 1, isBeamWeapon);
 					}
@@ -703,13 +707,15 @@ public class ShipController : MonoBehaviour {
 						DoShieldHit(gameObject.transform.position, shipHitNormalRot, 1, isBeamWeapon);
 				}
 				
-				if(frontHit <= 180 && Shields.y > 0) {				
+				if(frontHit >= 90 && Shields.y > 0) {				
 					Shields.y -= bullet.damage;
 					if(Shields.y < 0) {
 						Armor.y += Shields.y;
 						Shields.y = 0;
 					}
 					rearTimer = Time.time + shieldRechargeRate/6;
+					if(!isBeamWeapon)
+						bullet.hitDetected = true;
 					if(shipClass == defineClass.Capital) {
 						DoShieldHit(actualPos, normalizedPos, 1, isBeamWeapon);
 					}
@@ -738,7 +744,7 @@ public class ShipController : MonoBehaviour {
 					if(!isBeamWeapon)
 						bullet.hitDetected = true;
 				}
-				if(sideHit <= 45 && frontHit > 180 && Shields.x < 1 && !bullet.hitDetected) {
+				if(sideHit <= 45 && frontHit < 90 && Shields.x < 1 && !bullet.hitDetected) {
 					Armor.y -= bullet.damage;
 					if(Armor.y < 2)
 						CoreDamage -= bullet.damage;
@@ -747,7 +753,7 @@ public class ShipController : MonoBehaviour {
 						bullet.hitDetected = true;
 				}
 				// Left Side is between 135 and 180, so can only overload the forward shield:
-				if(sideHit >= 135 && frontHit > 180 && Shields.x < 1 && !bullet.hitDetected) {
+				if(sideHit >= 135 && frontHit < 90 && Shields.x < 1 && !bullet.hitDetected) {
 					Armor.z -= bullet.damage;
 					if(Armor.z < 2)
 						CoreDamage -= bullet.damage;
@@ -757,7 +763,7 @@ public class ShipController : MonoBehaviour {
 				}
 				
 				
-				if(sideHit <= 45 && frontHit <= 180 && Shields.y < 1 && !bullet.hitDetected) {
+				if(sideHit <= 45 && frontHit >= 90 && Shields.y < 1 && !bullet.hitDetected) {
 					Armor.y -= bullet.damage;
 					if(Armor.y < 2)
 						CoreDamage -= bullet.damage;
@@ -765,7 +771,7 @@ public class ShipController : MonoBehaviour {
 					if(!isBeamWeapon)
 						bullet.hitDetected = true;
 				}
-				if(sideHit >= 135 && frontHit <= 180 && Shields.y < 1 && !bullet.hitDetected) {
+				if(sideHit >= 135 && frontHit >= 90 && Shields.y < 1 && !bullet.hitDetected) {
 					Armor.z -= bullet.damage;
 					if(Armor.z < 2)
 						CoreDamage -= bullet.damage;
@@ -774,7 +780,7 @@ public class ShipController : MonoBehaviour {
 						bullet.hitDetected = true;
 				}
 				
-				if(vertHit <= 45 && frontHit > 180 && Shields.x < 1 && !bullet.hitDetected) {
+				if(vertHit <= 45 && frontHit < 90 && Shields.x < 1 && !bullet.hitDetected) {
 					Armor2.x -= bullet.damage;
 					if(Armor2.x < 2)
 						CoreDamage -= bullet.damage;
@@ -782,7 +788,7 @@ public class ShipController : MonoBehaviour {
 					if(!isBeamWeapon)
 						bullet.hitDetected = true;
 				}
-				if(vertHit >= 135 && frontHit > 180 && Shields.x < 1 && !bullet.hitDetected) {
+				if(vertHit >= 135 && frontHit < 90 && Shields.x < 1 && !bullet.hitDetected) {
 					Armor2.y -= bullet.damage;
 					if(Armor2.y < 2)
 						CoreDamage -= bullet.damage;
@@ -792,7 +798,7 @@ public class ShipController : MonoBehaviour {
 				}
 				
 				
-				if(vertHit <= 45 && frontHit <= 180 && Shields.y < 1 && !bullet.hitDetected) {
+				if(vertHit <= 45 && frontHit >= 90 && Shields.y < 1 && !bullet.hitDetected) {
 					Armor2.x -= bullet.damage;
 					if(Armor2.x < 2)
 						CoreDamage -= bullet.damage;					
@@ -800,7 +806,7 @@ public class ShipController : MonoBehaviour {
 					if(!isBeamWeapon)
 						bullet.hitDetected = true;
 				}
-				if(vertHit >= 135 && frontHit <= 180 && Shields.y < 1 && !bullet.hitDetected) {
+				if(vertHit >= 135 && frontHit >= 90 && Shields.y < 1 && !bullet.hitDetected) {
 					Armor2.y -= bullet.damage;
 					if(Armor2.y < 2)
 						CoreDamage -= bullet.damage;
@@ -810,7 +816,7 @@ public class ShipController : MonoBehaviour {
 				}
 				
 				// Else open to anything from the top and bottom, where the effects are less major than side-impacts hurt from superior structure
-				if(!bullet.hitDetected && frontHit > 180 && Shields.x < 1) {
+				if(!bullet.hitDetected && frontHit < 90 && Shields.x < 1) {
 					Armor.w -= bullet.damage;
 					if(Armor.w < 2)
 						CoreDamage -= bullet.damage;
@@ -819,7 +825,7 @@ public class ShipController : MonoBehaviour {
 						bullet.hitDetected = true;
 				}
 				
-				if(!bullet.hitDetected && frontHit <= 180 && Shields.y < 1) {				
+				if(!bullet.hitDetected && frontHit >= 90 && Shields.y < 1) {				
 					Armor.x -= bullet.damage;
 					if(Armor.x < 2)
 						CoreDamage -= bullet.damage;

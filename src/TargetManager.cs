@@ -85,7 +85,9 @@ public class TargetManager : MonoBehaviour
                 }
             }
         }
-        // If no valid child exists, currentTarget is left unchanged.
+        // If no valid child exists, the target is cleared.
+        if (!nearestTarget)
+            currentTarget = null;
         if (nearestTarget)
         {
             currentTarget = nearestTarget;
@@ -205,6 +207,7 @@ public class TargetManager : MonoBehaviour
                 Debug.Log("Target switched!");
                 TargetNearestEnemy(false);
             }
+            if (currentTarget)
             {
                 float distanceFT;
                 distanceFT = Vector3.Distance(currentTarget.transform.position, Camera.main.transform.position);

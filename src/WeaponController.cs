@@ -218,9 +218,9 @@ public class WeaponController : MonoBehaviour
                 damagePercentage = 0.5f;
                 missAmount = 10000.0f;
             }
-            if (missileType == WeaponController.MissileType.Moljnir)
+            if (missileType == WeaponController.MissileType.Moljnir || missileType == WeaponController.MissileType.EMP || missileType == WeaponController.MissileType.Tsthardas)
             {
-                projectile = (GameObject)Resources.Load("Missile/Missile_Moljnir");
+                projectile = (GameObject)Resources.Load("Missile/Missile_" + missileType);
                 refireRate = 10.0f;
                 capacitorDrain = 0.0f;
                 damagePercentage = 0.5f;

@@ -27,6 +27,13 @@ public class CockpitTests
 		h.Run("hold W", "wait 1");
 		Assert.Equal("SET:600", h.Find<TextMesh>("SET").text);
 		Assert.InRange(h.Find<Animation>("Fuel")["value"].normalizedTime, 0.9f, 0.999f);
+		// A double tap of W afterburns on whichever frame the tap ends: some frames run no physics step.
+		CockpitController cockpit = GameObject.FindGameObjectWithTag("Cockpit").GetComponent<CockpitController>();
+		for(int phase = 0; phase < 6; phase++)
+		{
+			h.Run("release W", "wait 2").Frames(1).Run("key W", "wait 0.05", "hold W", "wait 0.1");
+			Assert.True(cockpit.shipVar.afterBurn);
+		}
 	}
 
 	// Job 8: holding the trigger drains the capacitors, bolts fly ahead and end in the practice target 900 ahead; the capacitors recharge after.
@@ -44,6 +51,14 @@ public class CockpitTests
 		Assert.Contains(Object.FindObjectsOfType(typeof(ProjectileController)), p => ((Component)p).transform.position.z > ship + 100);
 		h.Run("release Mouse0", "wait 2");
 		Assert.True(capacitors.normalizedTime > drained + 0.3f);
+		// An EMP launcher loads its missile and launches it.
+		WeaponController emp = new GameObject("EMP Launcher").AddComponent<WeaponController>();
+		emp.weaponType = WeaponController.WeaponType.Missile;
+		emp.missileType = WeaponController.MissileType.EMP;
+		h.Frames(1);
+		emp.wantToFire = true;
+		h.Frames(1);
+		Assert.NotNull(GameObject.Find("Missile_EMP(Clone)"));
 	}
 
 	// Job 9: R targets the nearest ship (the alien Space put 250 ahead), fills the readout and swaps its blip for the targeted one.
@@ -56,12 +71,14 @@ public class CockpitTests
 		Assert.Equal("Fighter", h.Find<TextMesh>("Target Type").text);
 		Assert.InRange(float.Parse(h.Find<TextMesh>("Target Distance").text), 240, 260);
 		Assert.Equal("Targeted Fighter Blip(Clone)", alien.radarBlip.name);
+		Assert.Equal("Targeted Fighter Blip", alien.radarBlip.renderer.material.GetTexture("_Texture").name);
 		Assert.Contains("Targeting new nearest enemy: " + alien.shipName, h.Log.ToString());
 	}
 
 	static float Armour(ShipController s) { return s.Armor.x + s.Armor.y + s.Armor.z + s.Armor.w + s.Armor2.x + s.Armor2.y; }
 
-	// Job 10: Space adds an AlternateAI enemy; held still ahead, a bolt its shield can take leaves the armour whole;
+	// Job 10: Space adds an AlternateAI enemy; held still ahead facing the player, a bolt its front shield can take leaves
+	// the armour whole and one that empties it takes only the rest; turned sideways it pitches about its own axis;
 	// under fire it loses shields and armour, explodes and is removed.
 	[Fact]
 	public void ShotAlienLosesShieldsAndArmourAndIsRemoved()
@@ -70,12 +87,26 @@ public class CockpitTests
 		ShipController alien = Alien();
 		alien.GetComponent<AlternateAI>().enabled = false;
 		alien.throttle = 0;
+		alien.steering = Vector3.zero;
+		// Turned to face the player, it takes the bolts on its front shield.
+		alien.transform.rotation = Quaternion.Euler(0, 180, 0);
 		float armour = Armour(alien);
 		Assert.Equal(alien.backArmor, alien.Armor2.x);
-		alien.Shields.y = 15;
+		alien.Shields.x = 15;
 		h.Run("key Mouse0", "wait 0.7");
-		Assert.InRange(alien.Shields.y, 3, 5);
+		Assert.InRange(alien.Shields.x, 3, 5);
 		Assert.Equal(armour, Armour(alien));
+		// A bolt that empties the shield takes only the rest from the armour.
+		alien.Shields.x = 5;
+		h.Run("key Mouse0", "wait 0.7");
+		Assert.Equal(armour - 7, Armour(alien));
+		// Turned sideways, it pitches about its own axis.
+		alien.transform.rotation = Quaternion.Euler(0, 90, 0);
+		alien.overRide = false;
+		alien.steering = new Vector3(1, 0, 0);
+		h.Run("wait 1.5");
+		Assert.True(alien.transform.forward.y < -0.5f);
+		Assert.Equal(0, alien.transform.up.z, 2);
 		h.Run("hold Mouse0");
 		for(int i = 0; i < 1200 && !alien.isDestroyed; i++) h.Frames(1);
 		Assert.True(Armour(alien) < armour);

@@ -16,9 +16,10 @@ namespace UnityEngine
 		public Material(Material source) { name = source.name; renderQueue = source.renderQueue; props = new Dictionary<string, object>(source.props); }
 
 		public Color color { get { object c; return props.TryGetValue("_Color", out c) ? (Color)c : new Color(1, 1, 1, 1); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { object t; props.TryGetValue("_MainTex", out t); return t as Texture; } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string propertyName, Color value) { props[propertyName] = value; }
 		public void SetTexture(string propertyName, Texture value) { props[propertyName] = value; }
+		public Texture GetTexture(string propertyName) { object t; props.TryGetValue(propertyName, out t); return t as Texture; }
 	}
 
 	public class Renderer : Component
