@@ -19,7 +19,7 @@ namespace UnityEngine
 
 	public static class Network
 	{
-		// Message = type, sender, target (player index, or -1 - RPCMode), view ID (id, owner), body.
+		// Message = type, sender, target (player index, or -1 - RPCMode), view ID (id, owner), group, body.
 		// Types below 10 are connection events, handled even while the queue is paused.
 		const byte ACCEPT = 0, INIT = 1, EVENT = 2, WELCOME = 3, CALL = 10, STATE = 11, INST = 12, DESTROY = 13, DESTROYP = 14, REMOVE = 15;
 
@@ -166,7 +166,7 @@ namespace UnityEngine
 			prefabs[prefab.name] = prefab;
 			NetworkViewID id = AllocateViewID();
 			GameObject g = Spawn(prefab, id, position, rotation);
-			BinaryWriter w = Begin(INST, M(RPCMode.Others), id);
+			BinaryWriter w = Begin(INST, M(RPCMode.Others), id, group);
 			w.Write(prefab.name);
 			Write(w, position);
 			Write(w, rotation);
@@ -183,7 +183,10 @@ namespace UnityEngine
 
 		public static void DestroyPlayerObjects(NetworkPlayer p) { Do(DESTROYP, M(RPCMode.Others), default, p.index); }
 
-		public static void RemoveRPCs(NetworkPlayer p) { Do(REMOVE, M(RPCMode.Server), default, p.index); }
+		// The buffered messages a player sent (in one group, or in all: -1), or those of one view.
+		public static void RemoveRPCs(NetworkPlayer p) { RemoveRPCs(p, -1); }
+		public static void RemoveRPCs(NetworkPlayer p, int group) { Do(REMOVE, M(RPCMode.Server), default, p.index, group); }
+		public static void RemoveRPCs(NetworkViewID id) { Do(REMOVE, M(RPCMode.Server), id, -1); }
 
 		// The engine calls this after a level has been built: its views get scene IDs by order of creation.
 		internal static void LevelLoaded()
@@ -256,7 +259,7 @@ namespace UnityEngine
 			return n == 0 ? v : t == null ? null : t.GetComponent<NetworkView>();
 		}
 
-		static BinaryWriter Begin(byte type, int target, NetworkViewID id)
+		static BinaryWriter Begin(byte type, int target, NetworkViewID id, int group = 0)
 		{
 			BinaryWriter w = new BinaryWriter(new MemoryStream());
 			w.Write(type);
@@ -264,12 +267,13 @@ namespace UnityEngine
 			w.Write(target);
 			w.Write(id.id);
 			w.Write(id.p);
+			w.Write(group);
 			return w;
 		}
 
-		static BinaryWriter Begin(byte type, int target, NetworkViewID id, List<int> path)
+		static BinaryWriter Begin(byte type, int target, NetworkViewID id, List<int> path, int group = 0)
 		{
-			BinaryWriter w = Begin(type, target, id);
+			BinaryWriter w = Begin(type, target, id, group);
 			w.Write((byte)path.Count);
 			foreach (int k in path) w.Write(k);
 			return w;
@@ -287,9 +291,9 @@ namespace UnityEngine
 
 		static Quaternion ReadQ(BinaryReader r) { return new Quaternion(r.ReadSingle(), r.ReadSingle(), r.ReadSingle(), r.ReadSingle()); }
 
-		static void Do(byte type, int target, NetworkViewID id, int arg)
+		static void Do(byte type, int target, NetworkViewID id, int arg, int group = 0)
 		{
-			BinaryWriter w = Begin(type, target, id);
+			BinaryWriter w = Begin(type, target, id, group);
 			w.Write(arg);
 			byte[] d = Bytes(w);
 			Dispatch(d);
@@ -306,7 +310,7 @@ namespace UnityEngine
 				Debug.LogError("RPC '" + name + "' sent from a NetworkView without a view ID on '" + v.gameObject.name + "'");
 				return;
 			}
-			BinaryWriter w = Begin(CALL, target, id, path);
+			BinaryWriter w = Begin(CALL, target, id, path, v.group);
 			w.Write(name);
 			w.Write((byte)args.Length);
 			foreach (object a in args)
@@ -422,6 +426,7 @@ namespace UnityEngine
 			int sender = r.ReadInt32();
 			r.ReadInt32();
 			NetworkViewID id = new NetworkViewID(r.ReadInt32(), r.ReadInt32());
+			int group = r.ReadInt32();
 			NetworkView v;
 			switch (type)
 			{
@@ -473,7 +478,7 @@ namespace UnityEngine
 					break;
 				case REMOVE:
 					int q = r.ReadInt32();
-					buffer.RemoveAll(b => Int(b, 1) == q);
+					buffer.RemoveAll(b => q < 0 ? Int(b, 9) == id.id && Int(b, 13) == id.p : Int(b, 1) == q && (group < 0 || Int(b, 17) == group));
 					break;
 			}
 		}

@@ -33,6 +33,7 @@ namespace UnityEngine
 	{
 		internal NetworkViewID id;
 		public Component observed;
+		public int group;
 		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
 
 		public NetworkViewID viewID
