@@ -30,6 +30,9 @@ public static partial class Levels
 	static void DeathmatchPrefabs()
 	{
 		Resources.Register("FX/Global_Animated_Textures", Engine.Prefab("Global_Animated_Textures", go => {}));
+		// Network.Instantiate finds the flash on the other peers by its name.
+		GameObject flash = Engine.Prefab("Muzzle Flash", go => go.AddComponent<NetworkView>());
+		Resources.Register(flash.name, flash);
 		GameObject bolt = Engine.Prefab("Bolt", go =>
 		{
 			go.AddComponent<Rigidbody>().useGravity = false;
@@ -58,6 +61,7 @@ public static partial class Levels
 			gun.AddComponent<NetworkView>();
 			SimpleWeaponController weapon = gun.AddComponent<SimpleWeaponController>();
 			weapon.projectilePrefab = bolt;
+			weapon.muzzleFlashPrefab = flash;
 			weapon.fireSound = new AudioClip { name = "Gun" };
 		});
 		GameObject blip = Engine.Prefab("Radar Blip", go => go.AddComponent<Renderer>());

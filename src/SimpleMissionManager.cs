@@ -38,10 +38,10 @@ public class SimpleMissionManager : MonoBehaviour
 			networkView.RPC("UnregisterPlayerInfo", RPCMode.AllBuffered, SimpleNetworkMenu.playerName);
 			Network.RemoveRPCs(Network.player);
 			Network.DestroyPlayerObjects(Network.player);
-			Network.Disconnect();
-			
 			if(Network.isServer)
 				MasterServer.UnregisterHost();
+			
+			Network.Disconnect();
 			
 			Application.LoadLevel("SimpleMultiplayerLobby");
 		}
@@ -75,7 +75,10 @@ public class SimpleMissionManager : MonoBehaviour
 		SimpleShipData data = playerShip.GetComponent<SimpleShipData>();
 		data.pilotName = SimpleNetworkMenu.playerName;
 		
+		// Sent in group 1, so that KillPlayer can drop it from the buffer for players who join later.
+		networkView.group = 1;
 		networkView.RPC("InstantiateShip", RPCMode.OthersBuffered, shipType, SimpleNetworkMenu.playerName, arrayNumber, instantiationNetworkViewID);
+		networkView.group = 0;
 		
 		for(int i = 0; i < playerShip.transform.childCount; i++)
 		{
@@ -110,6 +113,7 @@ public class SimpleMissionManager : MonoBehaviour
 		observerCamera.transform.LookAt(playerShip.transform.position, playerShip.transform.up);
 		
 		Destroy(cockpit);
+		Network.RemoveRPCs(Network.player, 1);
 		Network.Destroy(playerShip);
 		
 		SimpleObserverCameraController.resetCameraMode();

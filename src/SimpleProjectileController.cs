@@ -59,7 +59,7 @@ public class SimpleProjectileController : MonoBehaviour {
 	        this.partialExtent = this.minimumExtent * (1.0f - this.skinWidth);
 	        this.sqrMinimumExtent = this.minimumExtent * this.minimumExtent;
 			//randomize orientation
-			this.gameObject.transform.RotateAroundLocal(this.gameObject.transform.forward, Random.Range(0f, 360f));
+			this.gameObject.transform.RotateAroundLocal(Vector3.forward, Random.Range(0f, 360f));
 			//acceleration for non-locals
 			startVelocity += velocity / 6;
 			trueVelocity = startVelocity;

@@ -48,14 +48,13 @@ public class SimpleRadarRenderer : MonoBehaviour {
 	
 	void CheckForOldBlipsToBeRemoved ()
 	{
-		// Removing an entry invalidates the enumerator. So only one dead blip is removed per
-		// frame, followed by an immediate break.
-		foreach (KeyValuePair<Transform, Transform> itr in blipDict) {
+		// Removing an entry invalidates the enumerator, so a copy is walked and every dead blip
+		// goes before the update reads the ships.
+		foreach (KeyValuePair<Transform, Transform> itr in new List<KeyValuePair<Transform, Transform>>(blipDict)) {
 			// A destroyed ship's Transform tests false.
 			if (! itr.Value) {
 				blipDict.Remove(itr.Key);
 				Destroy(itr.Key.gameObject);
-				break;
 			}
 		}
 	}

@@ -13,7 +13,8 @@ public class SimpleServer : MonoBehaviour {
 	}
 
 	void OnDisconnectedFromServer (NetworkDisconnection info) {
-		if (!Network.isServer)
+		// These messages are for a client; the server leaves through its own F10.
+		if (Network.isServer)
 			return;
 
 		if (info == NetworkDisconnection.LostConnection)

@@ -138,6 +138,8 @@ public class SimpleWeaponController : MonoBehaviour
 					transform.position + transform.forward*5, transform.rotation, 0);
 				// Parenting to the ship keeps the flash with the ship as it moves.
 				particles.transform.parent = gameObject.transform.parent;
+				// The flash is over at once: players who join later do not get it from the buffer.
+				Network.RemoveRPCs(particles.networkView.viewID);
 			}
 			
 			// Start firing off SFX, with pitch contraints
