@@ -13,7 +13,7 @@ public class SimpleServer : MonoBehaviour {
 	}
 
 	void OnDisconnectedFromServer (NetworkDisconnection info) {
-		// These messages are for a client; the server leaves through its own F10.
+		// These messages are for a client; a server that shuts down prints neither.
 		if (Network.isServer)
 			return;
 
