@@ -33,7 +33,7 @@ public static class Program
 			if(commands.Ready && lines.IsCompleted) break;
 			commands.Frame();
 			frame++;
-			long ahead = (long)(frame * 1000 / 60) - clock.ElapsedMilliseconds;
+			long ahead = frame * 1000 / 60 - clock.ElapsedMilliseconds;
 			if(ahead > 0) Thread.Sleep((int)ahead);
 		}
 		return 0;

@@ -60,7 +60,7 @@ public class ButtonController : MonoBehaviour
 		}
 	
 		if(useTexture)
-		{ButtonAnim = (AnimateTiledTexture) gameObject.GetComponent<AnimateTiledTexture>();}
+		{ButtonAnim = gameObject.GetComponent<AnimateTiledTexture>();}
 		
 	}
 	

@@ -40,7 +40,7 @@ public class SimpleChatSystem : MonoBehaviour {
 			char c;
 			foreach(char i in Input.inputString)
 			{
-				c = (char) i;
+				c = i;
 				
 				if(c == "\b"[0])
 				{
