@@ -279,7 +279,7 @@ public class CockpitController : MonoBehaviour
 			}
 		}
 
-		engineAudio = (System.Object)gameObject.GetComponent("AudioSource") as AudioSource;
+		engineAudio = gameObject.GetComponent("AudioSource") as AudioSource;
 
 
 		foreach(WeaponController individualWeapon in individualWeapons)
@@ -364,13 +364,11 @@ public class CockpitController : MonoBehaviour
 		}
 		foreach(GameObject tempWeapon in gunDisplay)
 		{
-			Color tempColor = new Color(0f, 0f, 0f, 0f);
-			tempWeapon.renderer.material.color = tempColor;
+			tempWeapon.renderer.material.color = new Color(0f, 0f, 0f, 0f);
 		}
 		foreach(GameObject tempWeapon in weaponDisplay)
 		{
-			Color tempColor = new Color(0f, 0f, 0f, 0f);
-			tempWeapon.renderer.material.color = tempColor;
+			tempWeapon.renderer.material.color = new Color(0f, 0f, 0f, 0f);
 		}
 		foreach(GameObject dolly in playerGuns)
 		{
@@ -585,8 +583,7 @@ public class CockpitController : MonoBehaviour
 		{//Fire with a cool-down, so you aren't telling every gun to fire at the same time or holding down the trigger.
 			// currentSequence indexes playerGuns directly, so this throws when the ship has no
 			// guns.
-			GameObject gunScript = playerGuns[currentSequence];
-			WeaponController playerGun = (WeaponController)gunScript.GetComponent("WeaponController");
+			WeaponController playerGun = (WeaponController)playerGuns[currentSequence].GetComponent("WeaponController");
 			// A GammaBurst slot is stepped over so ripple fire never waits on it; the wrap below
 			// keeps the index in range.
 			if(playerGun.gunType == WeaponController.GunType.GammaBurst)
@@ -745,11 +742,11 @@ public class CockpitController : MonoBehaviour
 		}
 	}
 	
-	private void Flash(int imageIndex, float loopTime, bool flicker)
+	private void Flash(int imageIndex, float fadeOffTime, bool flicker)
 	{
 		GameObject flashRef = (GameObject)Instantiate(FlashPrefab, flashRoot.transform.position - Vector3.forward, flashRoot.transform.rotation);
 		flashRef.transform.parent = flashRoot.transform;
-		flashRef.GetComponent<FlashFade>().FadeOffTime = loopTime;
+		flashRef.GetComponent<FlashFade>().FadeOffTime = fadeOffTime;
 		flashRef.GetComponent<FlashFade>().Flicker = flicker;
 		flashRef.renderer.material.mainTexture = flashTextures[imageIndex];
 		flashRef.renderer.material.renderQueue = 5000;
@@ -993,8 +990,7 @@ public class CockpitController : MonoBehaviour
 		float xRatio = Mathf.Clamp((absoluteMousePosition.x-(Screen.width/2))/(Screen.width/2), -1, 1)/2;
 		float yRatio = Mathf.Clamp((absoluteMousePosition.y-(Screen.height/2))/(Screen.height/2), -1, 1)/2;
 		reticule.transform.localPosition = new Vector3(-xRatio/4, yRatio/8, 0f);
-		Color tmpColor = new Color(1f, 1f, 1f, Mathf.Clamp01(Mathf.PingPong(xRatio, 1) + Mathf.PingPong(yRatio, 1))*0.8f + 0.2f);
-		movementCursor.renderer.material.color = tmpColor;
+		movementCursor.renderer.material.color = new Color(1f, 1f, 1f, Mathf.Clamp01(Mathf.PingPong(xRatio, 1) + Mathf.PingPong(yRatio, 1))*0.8f + 0.2f);
 		movementCursor.transform.localPosition = new Vector3(-xRatio*(yRatio*cursorTopWidth+cursorBottomWidth), -0.01f, yRatio*cursorHeight); //Keeps the Movement Cursor from moving around too much, gives the impression of skewing.
 		if(!launchObj)
 		{
