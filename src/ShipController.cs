@@ -330,8 +330,6 @@ public class ShipController : MonoBehaviour {
 		
 		// If we have an audio component attached, adjust our audio pitch and volume to the forward acceleration
 		if(gameObject.audio) {
-			float currentEnginePitch = 0;
-			float currentEngineVolume = 0;
 			float pitchRefReq = 0;
 			float volRefReq = 0;
 			if(!afterBurn) {
@@ -345,11 +343,9 @@ public class ShipController : MonoBehaviour {
 				pitchRefReq = initialEnginePitch*0.25f;
 				volRefReq = initialEngineVolume*3.3f;
 			}
-			currentEnginePitch = pitchRefReq;
-			currentEngineVolume = volRefReq;
 			
-			gameObject.audio.pitch = currentEnginePitch;
-			gameObject.audio.volume = currentEngineVolume;
+			gameObject.audio.pitch = pitchRefReq;
+			gameObject.audio.volume = volRefReq;
 		}
 
 		// Check to see which Drive sequence to use if we are a Bomber or Fighter. Check for Main Camera first:
@@ -606,15 +602,15 @@ public class ShipController : MonoBehaviour {
 			shieldList.Add(Instantiate(ShieldBase, Pos, Quaternion.LookRotation(Rot)) as GameObject);
 		}
 		// Scale according to diameter, so if the ship is bigger, the shield effect is as well
-		foreach(GameObject parent in shieldList) {
-			if(parent) {
-				parent.transform.parent = gameObject.transform;
-				ShieldControl BulletHitShield = (ShieldControl)parent.GetComponent("ShieldControl");
+		foreach(GameObject shield in shieldList) {
+			if(shield) {
+				shield.transform.parent = gameObject.transform;
+				ShieldControl BulletHitShield = (ShieldControl)shield.GetComponent("ShieldControl");
 				if(shipClass != defineClass.Capital) {
-					parent.transform.localScale = new Vector3(diameter*0.65f,diameter*0.65f,diameter*0.65f);
+					shield.transform.localScale = new Vector3(diameter*0.65f,diameter*0.65f,diameter*0.65f);
 				}
 				// Leave fixed for capship
-				else parent.transform.localScale = new Vector3(22,22,22);
+				else shield.transform.localScale = new Vector3(22,22,22);
 			}
 		}	
 
