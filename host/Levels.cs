@@ -30,8 +30,7 @@ public static partial class Levels
 	// The camera the scripts look at the scene through.
 	public static Camera MakeCamera(string name, string tag, Transform parent = null)
 	{
-		Camera camera = Make(name, parent, tag).AddComponent<Camera>();
-		return camera;
+		return Make(name, parent, tag).AddComponent<Camera>();
 	}
 
 	// Two spawn points tagged SpawnPoint, facing each other across the map.

@@ -84,9 +84,8 @@ public class SimpleRadarRenderer : MonoBehaviour {
 			
 			// This is 1 straight ahead, 0.5 to the side and 0 behind. The colour fades from
 			// ALNClose ahead to ALNFar behind.
-			float behind = (Vector3.Dot(shipDif, Camera.main.transform.forward) + 1.0f) / 2.0f;
-			Color ALNBlip = new Color(0, 0, 0);
-			ALNBlip = Color.Lerp(ALNFar, ALNClose, behind);
+			float ahead = (Vector3.Dot(shipDif, Camera.main.transform.forward) + 1.0f) / 2.0f;
+			Color ALNBlip = Color.Lerp(ALNFar, ALNClose, ahead);
 			itr.Key.renderer.material.SetColor("_Color", ALNBlip);
 		}
 	}

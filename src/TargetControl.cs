@@ -15,12 +15,6 @@ public class TargetControl : MonoBehaviour
     void OnTriggerStay(Collider other)
     {
         {
-            Vector3 targetPoint = gameObject.collider.ClosestPointOnBounds(other.transform.position);
-            Vector3 vectorToTarget = targetPoint - other.transform.position;
-            Vector3 targetDir = vectorToTarget.normalized;
-            float dot = Vector3.Angle(other.transform.forward, targetDir);
-            float dotsides = Vector3.Angle(other.transform.right, targetDir);
-            float dottop = Vector3.Angle(other.transform.up, targetDir);
             ProjectileController projectile = (ProjectileController)other.gameObject.GetComponent("ProjectileController");
             // Only colliders tagged "Weapon" deal damage; beams stay alive and keep hitting every
             // physics step they overlap, so their damage repeats.

@@ -209,10 +209,8 @@ public class TargetManager : MonoBehaviour
             }
             if (currentTarget)
             {
-                float distanceFT;
-                distanceFT = Vector3.Distance(currentTarget.transform.position, Camera.main.transform.position);
                 // Raw world distance to the camera, unformatted.
-                distance.text = distanceFT.ToString();
+                distance.text = Vector3.Distance(currentTarget.transform.position, Camera.main.transform.position).ToString();
             }
         }
         // Checking for "N/A" keeps the reset from running again every frame once the readout is
