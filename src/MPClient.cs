@@ -204,10 +204,10 @@ public class MPClient : MonoBehaviour
 		projectileObject.name = "Projectile";
 
         //Add our projectile network view
-        NetworkView otherNetworkView = projectileObject.AddComponent<NetworkView>();
-        otherNetworkView.observed = projectileObject.transform;
-        otherNetworkView.stateSynchronization = NetworkStateSynchronization.Unreliable;
-        otherNetworkView.viewID = networkViewID;
+        NetworkView projectileNetworkView = projectileObject.AddComponent<NetworkView>();
+        projectileNetworkView.observed = projectileObject.transform;
+        projectileNetworkView.stateSynchronization = NetworkStateSynchronization.Unreliable;
+        projectileNetworkView.viewID = networkViewID;
     }
 
 	[RPC]

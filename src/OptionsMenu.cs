@@ -16,10 +16,10 @@ public class OptionsMenu : MonoBehaviour
 	/*** Function: Start                                 ***/
 	// ------------------------------------------------------
 	void Start() {
-		GameObject expObj = GameObject.FindGameObjectWithTag("MissionManager");
+		GameObject missionManagerObj = GameObject.FindGameObjectWithTag("MissionManager");
 
-		if (expObj) {
-			missionManager = (MissionManager) expObj.GetComponent("MissionManager");
+		if (missionManagerObj) {
+			missionManager = (MissionManager) missionManagerObj.GetComponent("MissionManager");
 		}
 	}
 	

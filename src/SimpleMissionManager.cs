@@ -57,8 +57,8 @@ public class SimpleMissionManager : MonoBehaviour
 		observerCamera.SetActive(false);
 		
 		// Create player
-		int arrayNumber = Random.Range(0, spawnPointList.Length);
-		Transform playerSpawnPoint = spawnPointList[arrayNumber].transform;
+		int spawnPointIndex = Random.Range(0, spawnPointList.Length);
+		Transform playerSpawnPoint = spawnPointList[spawnPointIndex].transform;
 		cockpit = (GameObject) Instantiate(cockpitPrefabs[shipType]);
 		cockpit.name = "Player Cockpit";
 		
@@ -77,7 +77,7 @@ public class SimpleMissionManager : MonoBehaviour
 		
 		// Sent in group 1, so that KillPlayer can drop it from the buffer for players who join later.
 		networkView.group = 1;
-		networkView.RPC("InstantiateShip", RPCMode.OthersBuffered, shipType, SimpleNetworkMenu.playerName, arrayNumber, instantiationNetworkViewID);
+		networkView.RPC("InstantiateShip", RPCMode.OthersBuffered, shipType, SimpleNetworkMenu.playerName, spawnPointIndex, instantiationNetworkViewID);
 		networkView.group = 0;
 		
 		for(int i = 0; i < playerShip.transform.childCount; i++)

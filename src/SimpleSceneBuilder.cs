@@ -19,15 +19,15 @@ public class SimpleSceneBuilder : MonoBehaviour {
 		globe.name = "Global Animated Textures";
 		
 		//Build observer camera
-		GameObject observerCameraPrefab = new GameObject("Observer Camera");
-		Camera observerCamera = observerCameraPrefab.AddComponent<Camera>();
+		GameObject observerCameraObject = new GameObject("Observer Camera");
+		Camera observerCamera = observerCameraObject.AddComponent<Camera>();
 		observerCamera.nearClipPlane = 1.0f;
 		observerCamera.farClipPlane = 20000.0f;
 		// The MainCamera tag makes this Camera.main, which the radar reads.
 		observerCamera.tag = "MainCamera";
-		observerCameraPrefab.AddComponent<GUILayer>();
-		observerCameraPrefab.AddComponent<AudioListener>();
-		observerCameraPrefab.AddComponent<SimpleObserverCameraController>();
+		observerCameraObject.AddComponent<GUILayer>();
+		observerCameraObject.AddComponent<AudioListener>();
+		observerCameraObject.AddComponent<SimpleObserverCameraController>();
 		
 		//Create container object for ships
 		GameObject shipContainer = new GameObject("Ship Container");
@@ -43,7 +43,7 @@ public class SimpleSceneBuilder : MonoBehaviour {
 		simpleMissionManager.shipPrefabs = shipPrefabs;
 		simpleMissionManager.cockpitPrefabs = cockpitPrefabs;
 		simpleMissionManager.shipContainer = shipContainer.transform;
-		simpleMissionManager.observerCamera = observerCameraPrefab;
+		simpleMissionManager.observerCamera = observerCameraObject;
 		
 		SimpleConsoleController simpleConsoleController = gameObject.AddComponent<SimpleConsoleController>();
 		// killTexture is static, so it is set on the type.
