@@ -33,7 +33,7 @@ public class SimpleWeaponController : MonoBehaviour
 	string ownerName;
 
 	/// <summary>
-	/// Step 1: Simple Start function
+	/// Simple Start function
 	/// </summary>
 	void Start ()
 	{
@@ -100,7 +100,7 @@ public class SimpleWeaponController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Step 3: Sound played when weapons fire
+	/// Sound played when weapons fire
 	/// </summary>
 	/// <param name="pitchVar">Pitch variability in SFX</param>
 	void PlaySFX(float pitchVar = 0f)
@@ -110,7 +110,7 @@ public class SimpleWeaponController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Step 2: Firing off a round to all other players
+	/// Firing off a round to all other players
 	/// </summary>
 	public void Shoot()
 	{
@@ -151,7 +151,7 @@ public class SimpleWeaponController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Step 0: Update cooldown every frame.
+	/// Update cooldown every frame.
 	/// </summary>
 	void Update()
 	{
