@@ -114,13 +114,6 @@ namespace UnityEngine
 			foreach(Transform child in transform.children) child.gameObject.Collect(type, includeInactive, found);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value)
-		{
-			foreach(Component c in components.ToArray())
-				if(value == null) Engine.Invoke(c, methodName); else Engine.Invoke(c, methodName, value);
-		}
-
 		public static GameObject Find(string name)
 		{
 			string[] path = name.Trim('/').Split('/');
@@ -153,6 +146,5 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 }

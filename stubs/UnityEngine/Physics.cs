@@ -97,7 +97,7 @@ namespace UnityEngine
 				float w = angularVelocity.magnitude;
 				if(w > 7f) { angularVelocity *= 7f / w; w = 7f; }
 				transform.position += velocity * dt;
-				if(w > 0) transform.rotation = Quaternion.AngleAxis(w * dt * 57.29578f, angularVelocity / w) * transform.rotation;
+				if(w > 0) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
 			}
 			accel = deltaV = angularAccel = angularDeltaV = Vector3.zero;
 		}

@@ -7,6 +7,5 @@ namespace UnityEngine
 		public static float deltaTime = Engine.FrameTime;
 		public static float timeScale = 1f;
 		public static float timeSinceLevelLoad;
-		public static float fixedDeltaTime = 0.02f;
 	}
 }

@@ -10,11 +10,9 @@ namespace UnityEngine
 	public class WWW
 	{
 		readonly Task<byte[]> request;
-		public readonly string url;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string proxy = Environment.GetEnvironmentVariable("http_proxy");
 			request = new HttpClient(new HttpClientHandler { Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy) }).GetByteArrayAsync(url);
 		}
