@@ -188,7 +188,7 @@ public class SimpleProjectileController : MonoBehaviour {
 		}
 		
 		//beam firing logic
-		//this animation is controlled by the TiledTextureAnimation script
+		//this animation is controlled by the AnimateTiledTexture script
 		//exactly simulates a tiled flipbook with power level factor
 		if (projectileType == ProjectileType.Beam) {
 			// Beam states: 0 starts the init animation. 1 waits for it, then starts firing. 2
