@@ -16,7 +16,7 @@ public class CockpitTests
 		return GameObject.Find("Transform Container").GetComponentsInChildren<AlternateAI>().Select(ai => ai.GetComponent<ShipController>()).FirstOrDefault();
 	}
 
-	// Job 7: the bay is left behind after launch, SET shows the cruise speed 320 (not 300), W raises it to the top speed 600, fuel falls.
+	// The bay is left behind after launch, SET shows the cruise speed 320 (not 300), W raises it to the top speed 600, fuel falls.
 	[Fact]
 	public void LaunchEndsAndThrottleRaisesSetSpeed()
 	{
@@ -36,7 +36,7 @@ public class CockpitTests
 		}
 	}
 
-	// Job 8: holding the trigger drains the capacitors, bolts fly ahead and end in the practice target 900 ahead; the capacitors recharge after.
+	// Holding the trigger drains the capacitors, bolts fly ahead and end in the practice target 900 ahead; the capacitors recharge after.
 	[Fact]
 	public void FiringDrainsTheCapacitorsAndABoltLeavesTheShip()
 	{
@@ -61,7 +61,7 @@ public class CockpitTests
 		Assert.NotNull(GameObject.Find("Missile_EMP(Clone)"));
 	}
 
-	// Job 9: R targets the nearest ship (the alien Space put 250 ahead), fills the readout and swaps its blip for the targeted one.
+	// R targets the nearest ship (the alien Space put 250 ahead), fills the readout and swaps its blip for the targeted one.
 	[Fact]
 	public void NearestShipIsTargetedAndItsBlipTurnsTargeted()
 	{
@@ -77,7 +77,7 @@ public class CockpitTests
 
 	static float Armour(ShipController s) { return s.Armor.x + s.Armor.y + s.Armor.z + s.Armor.w + s.Armor2.x + s.Armor2.y; }
 
-	// Job 10: Space adds an AlternateAI enemy; held still ahead facing the player, a bolt its front shield can take leaves
+	// Space adds an AlternateAI enemy; held still ahead facing the player, a bolt its front shield can take leaves
 	// the armour whole and one that empties it takes only the rest; turned sideways it pitches about its own axis;
 	// under fire it loses shields and armour, explodes and is removed.
 	[Fact]
@@ -115,7 +115,7 @@ public class CockpitTests
 		Assert.Contains(Object.FindObjectsOfType(typeof(InheritMotion)), e => e.name == "Explosion(Clone)");
 	}
 
-	// Job 11: an alien firing head-on empties the front shield, then the armour; the player dies and the hangar loads 5 s later.
+	// An alien firing head-on empties the front shield, then the armour; the player dies and the hangar loads 5 s later.
 	[Fact]
 	public void EnemyBoltsKillThePlayerAndTheHangarLoads()
 	{
@@ -142,7 +142,7 @@ public class CockpitTests
 		Assert.Equal("HumanShipSelect", Application.loadedLevelName);
 	}
 
-	// Job 12: F10 after launch opens the options overlay and pauses time; Done closes it and time runs again.
+	// F10 after launch opens the options overlay and pauses time; Done closes it and time runs again.
 	[Fact]
 	public void F10PausesWithTheOverlayAndDoneResumes()
 	{

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Jobs 15 and 16: a dedicated server and its clients, each a host process.
+// A dedicated server and its clients, each a host process.
 public class DedicatedTests
 {
 	static HostProcess Server(string hostList)

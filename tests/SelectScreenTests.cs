@@ -3,7 +3,7 @@ using Xunit;
 
 public class SelectScreenTests
 {
-	// Job 6: the cursor object follows the mouse and the camera eases toward it (x up to xAmount 2, y up to yAmount 1).
+	// The cursor object follows the mouse and the camera eases toward it (x up to xAmount 2, y up to yAmount 1).
 	[Theory]
 	[InlineData("RaceSelect", 0.875f / 2.1f)]
 	[InlineData("AlienShipSelect", 0.875f / 5.1f)]
